@@ -6,8 +6,6 @@ using System.IO;
 using System.Web;
 using System.Windows.Forms;
 using Microsoft.Win32;
-using SHDocVw;
-using mshtml;
 
 namespace config
 {

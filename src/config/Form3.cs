@@ -79,11 +79,11 @@ namespace config
         }
 
         // Shown, Set style like through glass
-        private void Form3_Shown(object sender, EventArgs e) {
+        private unsafe void Form3_Shown(object sender, EventArgs e) {
             // This is set in Shown because the window handle exists by then. The existing extended
             // style is kept and the transparent flag is added to it.
-            int exStyle = Module1.GetWindowLongW(this.Handle, GWL_EXSTYLE);
-            Module1.SetWindowLongW(this.Handle, GWL_EXSTYLE, exStyle | WS_EX_TRANSPARENT);
+            int exStyle = Module1.GetWindowLongW((HWND__*)this.Handle, GWL_EXSTYLE);
+            Module1.SetWindowLongW((HWND__*)this.Handle, GWL_EXSTYLE, exStyle | WS_EX_TRANSPARENT);
         }
         private void Form3_FormClosed(object sender, FormClosedEventArgs e) {
             Owner.RemoveOwnedForm(this);
