@@ -114,11 +114,11 @@ namespace Mono.WebKit
             LinkLabel linkLabel = new LinkLabel();
             linkLabel.Text = text;
             linkLabel.AutoSize = true;
-            string href = link.GetAttribute("href");
+            linkLabel.Links[0].LinkData = link.GetAttribute("href");
             linkLabel.LinkClicked += (sender, e) => {
                 // The focus goes back to the WebBrowser control, as with IE's window.
                 host.Focus();
-                Go(href);
+                Go((string)e.Link.LinkData);
             };
             return linkLabel;
         }
