@@ -80,7 +80,7 @@ namespace config
             // that receives the result.
             wb = Owner.ActiveControl;
             while (wb.GetType().FullName != "System.Windows.Forms.WebBrowser") {
-                wb = wb.GetNextControl(this, true);
+                wb = Owner.GetNextControl(wb, true) ?? Owner.GetNextControl(null, true);
             }
             // Only the key code is passed to the page, without modifier keys, as a number between
             // 0 and 255.
@@ -116,7 +116,7 @@ namespace config
             }
             wb = Owner.ActiveControl;
             while (wb.GetType().FullName != "System.Windows.Forms.WebBrowser") {
-                wb = wb.GetNextControl(this, true);
+                wb = Owner.GetNextControl(wb, true) ?? Owner.GetNextControl(null, true);
             }
             ((WebBrowser)wb).Navigate("javascript:keyRecieve(" + buttonStr + ")");
             this.Close();
