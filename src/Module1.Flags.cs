@@ -12,5 +12,5 @@ internal unsafe partial class Module1
     /// <summary>
     /// The settings window, which quit() destroys.
     /// </summary>
-    internal static HWND__* gg;
+    internal static HWND__* settingsWindow;
 }

@@ -189,7 +189,7 @@ internal unsafe partial class Module1
     {
         // DestroyWindow only succeeds on the thread that created the window. Its result is not
         // checked here.
-        DestroyWindow(gg);
+        DestroyWindow(settingsWindow);
     }
 
     internal static void easy()

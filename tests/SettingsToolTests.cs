@@ -96,7 +96,7 @@ namespace tests
             Assert.Equal("300", Field("wait"));
             Assert.Equal("True", Box("drag"));
             Assert.Equal("65", Field("key"));
-            Assert.True(Module1.gg == (HWND__*)form.Handle);
+            Assert.True(Module1.settingsWindow == (HWND__*)form.Handle);
             Assert.Equal(Screen.PrimaryScreen.Bounds, Overlay.Bounds);
             Bitmap painted = Painted();
             Assert.True(Red(painted, 2, painted.Height / 2));

@@ -20,7 +20,7 @@ namespace config
         }
 
         private unsafe void Form1_Load(object sender, EventArgs e) {
-            Module1.gg = (HWND__*)this.Handle;
+            Module1.settingsWindow = (HWND__*)this.Handle;
             webBrowser1.Navigate(new Uri(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "settings.html")));
             // As with IE, the page may still be loading: it is filled once it is complete.
             while (webBrowser1.ReadyState != WebBrowserReadyState.Complete) {
