@@ -199,59 +199,55 @@ internal unsafe partial class Module1
 
     internal static string GetCheckboxValue(WebBrowser control, string name)
     {
-        HtmlElement val = null;
-        HtmlElementCollection val2 = null;
         // This assumes control.Document is already loaded. Only the All collection is checked for
         // null.
-        val2 = control.Document.All;
-        if (val2 == null)
+        HtmlElementCollection all = control.Document.All;
+        if (all == null)
         {
             return "0";
         }
         // Only the first element with this name is read. In a same-named group, only the first
         // member counts.
-        HtmlElementCollection matches = val2.GetElementsByName(name);
-        val = matches.Count > 0 ? matches[0] : null;
-        if (val == null)
+        HtmlElementCollection matches = all.GetElementsByName(name);
+        HtmlElement element = matches.Count > 0 ? matches[0] : null;
+        if (element == null)
         {
             return "0";
         }
         // The checkbox reports "True" or "False" for the checked attribute. A checked box yields
         // its value attribute, while an unchecked or missing one yields "0". The caller therefore
         // cannot tell a missing box from one whose value is "0".
-        return ((!(val.GetAttribute("checked") == "True")) ? "0" : val.GetAttribute("value"));
+        return element.GetAttribute("checked") != "True" ? "0" : element.GetAttribute("value");
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool SetCheckbox(WebBrowser control, string name, int value)
     {
-        HtmlElement val = null;
-        HtmlElementCollection val2 = null;
-        val2 = control.Document.All;
-        if (val2 == null)
+        HtmlElementCollection all = control.Document.All;
+        if (all == null)
         {
             return false;
         }
-        HtmlElementCollection matches = val2.GetElementsByName(name);
-        val = matches.Count > 0 ? matches[0] : null;
-        if (val == null)
+        HtmlElementCollection matches = all.GetElementsByName(name);
+        HtmlElement element = matches.Count > 0 ? matches[0] : null;
+        if (element == null)
         {
             return false;
         }
         // A value of -1 flips the current state, and any other nonzero value checks the box.
         if (value == -1)
         {
-            value = ((val.GetAttribute("checked") == "False") ? 1 : 0);
+            value = element.GetAttribute("checked") == "False" ? 1 : 0;
         }
         if (value != 0)
         {
-            val.SetAttribute("checked", "checked");
+            element.SetAttribute("checked", "checked");
         }
         else
         {
             // Setting an empty string is how the box is cleared. The method returns false only
             // when the element cannot be found.
-            val.SetAttribute("checked", "");
+            element.SetAttribute("checked", "");
         }
         return true;
     }
@@ -259,81 +255,73 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool SetTextboxValue(WebBrowser control, string name, string value)
     {
-        HtmlElement val = null;
-        HtmlElementCollection val2 = null;
-        val2 = control.Document.All;
-        if (val2 == null)
+        HtmlElementCollection all = control.Document.All;
+        if (all == null)
         {
             return false;
         }
-        HtmlElementCollection matches = val2.GetElementsByName(name);
-        val = matches.Count > 0 ? matches[0] : null;
-        if (val == null)
+        HtmlElementCollection matches = all.GetElementsByName(name);
+        HtmlElement element = matches.Count > 0 ? matches[0] : null;
+        if (element == null)
         {
             return false;
         }
         // This uses the same first-match lookup as the getters. It returns false when the page has
         // no element with this name.
-        val.SetAttribute("value", value);
+        element.SetAttribute("value", value);
         return true;
     }
 
     internal static string GetTextboxValue(WebBrowser control, string name)
     {
-        HtmlElement val = null;
-        HtmlElementCollection val2 = null;
-        val2 = control.Document.All;
-        if (val2 == null)
+        HtmlElementCollection all = control.Document.All;
+        if (all == null)
         {
             return "0";
         }
-        HtmlElementCollection matches = val2.GetElementsByName(name);
-        val = matches.Count > 0 ? matches[0] : null;
-        if (val == null)
+        HtmlElementCollection matches = all.GetElementsByName(name);
+        HtmlElement element = matches.Count > 0 ? matches[0] : null;
+        if (element == null)
         {
             return "0";
         }
         // A missing form or element yields "0", the same as a field that holds "0".
-        return val.GetAttribute("value");
+        return element.GetAttribute("value");
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool SetFormValue(WebBrowser control, string name, string value)
     {
-        HtmlElement val = null;
-        HtmlElementCollection val2 = null;
-        val2 = control.Document.All;
-        if (val2 == null)
+        HtmlElementCollection all = control.Document.All;
+        if (all == null)
         {
             return false;
         }
-        HtmlElementCollection matches = val2.GetElementsByName(name);
-        val = matches.Count > 0 ? matches[0] : null;
-        if (val == null)
+        HtmlElementCollection matches = all.GetElementsByName(name);
+        HtmlElement element = matches.Count > 0 ? matches[0] : null;
+        if (element == null)
         {
             return false;
         }
         // This behaves the same as SetTextboxValue: it writes the value attribute of the first
         // element with this name.
-        val.SetAttribute("value", value);
+        element.SetAttribute("value", value);
         return true;
     }
 
     internal static string GetFormValue(WebBrowser control, string name)
     {
-        HtmlElement val = null;
-        HtmlElementCollection val2 = null;
-        val2 = control.Document.All;
-        if (val2 == null)
+        HtmlElementCollection all = control.Document.All;
+        if (all == null)
         {
             return "0";
         }
-        HtmlElementCollection matches = val2.GetElementsByName(name);
-        val = matches.Count > 0 ? matches[0] : null;
-        if (val == null)
+        HtmlElementCollection matches = all.GetElementsByName(name);
+        HtmlElement element = matches.Count > 0 ? matches[0] : null;
+        if (element == null)
         {
             return "0";
         }
-        return val.GetAttribute("value");
+        return element.GetAttribute("value");
     }
 }
