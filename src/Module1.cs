@@ -159,8 +159,8 @@ internal unsafe partial class Module1
     internal static void dir(int n)
     {
         byte b = (byte)(flagDirection & 0xF);
-        b = ((((byte)(b & n) != n) ? ((byte)((uint)b | (uint)n)) : ((byte)(b & (byte)(~n)))));
-        flagDirection = (byte)((uint)b | (uint)(flagDirection & 0x10));
+        b = (b & n) != n ? (byte)(b | n) : (byte)(b & ~n);
+        flagDirection = (byte)(b | (flagDirection & 0x10));
     }
 
     internal static void wait(int n)
@@ -171,7 +171,7 @@ internal unsafe partial class Module1
 
     internal static void corner(ushort r)
     {
-        flagCorner = (ushort)(r & 0xFFFFu);
+        flagCorner = r;
     }
 
     internal static void drag()
@@ -220,7 +220,6 @@ internal unsafe partial class Module1
         return element.GetAttribute("checked") != "True" ? "0" : element.GetAttribute("value");
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     internal static bool SetCheckbox(WebBrowser control, string name, int value)
     {
         HtmlElementCollection all = control.Document.All;
@@ -252,7 +251,6 @@ internal unsafe partial class Module1
         return true;
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     internal static bool SetTextboxValue(WebBrowser control, string name, string value)
     {
         HtmlElementCollection all = control.Document.All;
@@ -289,7 +287,6 @@ internal unsafe partial class Module1
         return element.GetAttribute("value");
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     internal static bool SetFormValue(WebBrowser control, string name, string value)
     {
         HtmlElementCollection all = control.Document.All;
