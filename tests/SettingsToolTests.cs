@@ -168,7 +168,8 @@ namespace tests
 
             Click("config://key");
             prompt = form.OwnedForms.OfType<Form2>().Single();
-            // With the control after the browser active, the prompt still finds the browser in Form1's tab order.
+            // With the control after the browser active, the prompt still finds the browser in
+            // Form1's tab order.
             form.ActiveControl = form.Controls.OfType<StatusStrip>().Single();
             typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(prompt, new object[] { new MouseEventArgs(MouseButtons.Right, 1, 0, 0, 0) });
